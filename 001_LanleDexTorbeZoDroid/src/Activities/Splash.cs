@@ -1,0 +1,28 @@
+using Android.App;
+using Android.OS;
+using Android.Widget;
+using System;
+using System.Threading.Tasks;
+using static Android.Provider.Settings;
+
+namespace LanleDex.TorbeZo.Droid.Activities
+{
+    /// <summary>
+    /// NoHistory drops the splash from the back stack, so Back from MainActivity does not return
+    /// here.
+    /// </summary>
+    [Activity(MainLauncher = true, Icon = "@drawable/ic_launcher", NoHistory = true, Theme = "@style/MyTheme")]
+    public class Splash : Activity
+    {
+        protected override async void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            SetContentView(TorbeZo.Droid.Resource.Layout.activity_splash);
+            // Fixed two-second splash; async void means the activity may already be gone when
+            // MainActivity starts.
+            await Task.Delay(2000);
+            
+            StartActivity(typeof(MainActivity));
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Net.Http;
+using System.IO;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
+
+namespace LanleDex.Core
+{
+	public class DataService
+	{
+
+		public const string UPLOAD_PHOTO_SERVICE = "https://wsq.photo-submit.example/submit-photo/resources/photo";
+
+		public static async Task<Boolean> FileUpload( Stream stream)
+		{
+			try
+			{
+				HttpResponseMessage response = null;
+				try
+				{
+					using (var client = new HttpClient())
+					{
+						client.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "multipart/form-data");
+						if (stream != null)
+						{
+							var content = new StreamContent(stream);
+							response = await client.PutAsync(UPLOAD_PHOTO_SERVICE, content);
+						} 
+					} 
+				}
+				catch (Exception ex) 
+				{
+					ex.ToString ();
+				}
+
+				// Only status 200 counts as success. If stream is null or the request throws,
+				// response stays null here, and the outer catch turns that into false.
+				return (int)response.StatusCode == 200;
+			}
+			catch ( System.Exception )
+			{
+				return false;
+			}
+		}
+
+
+	}
+}

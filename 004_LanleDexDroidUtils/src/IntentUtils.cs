@@ -1,0 +1,25 @@
+using Android.Content;
+using LanleDex.Core;
+
+namespace LanleDex.Droid.Utils
+{
+    public static class IntentUtils
+    {
+        public static string GetIntentUrl(Intent intent, string parseUrlParam)
+        {
+            string url = null;
+            if (intent.Data != null)
+            {
+                url = intent.Data.Host + intent.Data.Path;
+            }
+            else if (intent.Extras != null && intent.Extras.ContainsKey(parseUrlParam))
+            {
+                string parseUrl = intent.Extras.GetString(parseUrlParam);
+                url = parseUrl;
+            }
+
+            return url;
+
+        }
+    }
+}
