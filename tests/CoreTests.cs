@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Android.Content;
 using LanleDex.Core;
 using LanleDex.Core.Utils;
@@ -42,6 +46,30 @@ namespace LanleDex.Tests
             Assert.Equal("www.torbezo.pt/noticias/1", IntentUtils.GetIntentUrl(link, "path_url"));
             Assert.Equal("https://www.torbezo.pt/x", IntentUtils.GetIntentUrl(new Intent(Intent.ActionView).PutExtra("path_url", "https://www.torbezo.pt/x"), "path_url"));
             Assert.Null(IntentUtils.GetIntentUrl(new Intent(Intent.ActionView).PutExtra("other", "x"), "path_url"));
+        }
+
+        [Fact]
+        public async Task FileUploadPutsTheStreamAndAnswersTrueOnlyOn200()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            DataService.UPLOAD_PHOTO_SERVICE = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/photo/";
+            port.Stop();
+            using var server = new HttpListener();
+            server.Prefixes.Add(DataService.UPLOAD_PHOTO_SERVICE);
+            server.Start();
+
+            foreach (var status in new[] { 200, 500 })
+            {
+                var upload = DataService.FileUpload(new MemoryStream(new byte[] { 1, 2, 3 }));
+                var context = await server.GetContextAsync();
+                Assert.Equal("PUT", context.Request.HttpMethod);
+                Assert.Equal(3, context.Request.InputStream.Read(new byte[8], 0, 8));
+                context.Response.StatusCode = status;
+                context.Response.Close();
+                Assert.Equal(status == 200, await upload);
+            }
+            Assert.False(await DataService.FileUpload(null));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace LanleDex.Core
 	public class DataService
 	{
 
-		public const string UPLOAD_PHOTO_SERVICE = "https://wsq.photo-submit.example/submit-photo/resources/photo";
+		public static string UPLOAD_PHOTO_SERVICE = "https://wsq.photo-submit.example/submit-photo/resources/photo";
 
 		public static async Task<Boolean> FileUpload( Stream stream)
 		{

@@ -13,6 +13,7 @@ using Com.OneSignal;
 using Com.OneSignal.Abstractions;
 using LanleDex.Core;
 using LanleDex.Core.Utils;
+using LanleDex.Droid.Utils;
 using LanleDex.Droid.Utils.Custom;
 using LanleDex.TorbeZo.Data;
 using LanleDex.TorbeZo.Droid.Fragments;
@@ -80,9 +81,10 @@ namespace LanleDex.TorbeZo.Droid.Activities
             webView.Settings.UserAgentString = webView.Settings.UserAgentString + " TorbeZo App v." + version;
 
             webView.SetWebViewClient(new MyWebViewClient("https://www.torbezo.pt") { TargetParameter = true });
-            webView.SetWebChromeClient(new MyWebChromeClient(progressBar, "path_url"));
+            webView.SetWebChromeClient(new MyWebChromeClient(progressBar, "url"));
 
             webView.LoadUrl("https://www.torbezo.pt");
+            LoadDeepLink();
 
 
             // A stored flag count that differs from the topic count (for example 5 saved flags
@@ -172,6 +174,15 @@ namespace LanleDex.TorbeZo.Droid.Activities
             base.OnNewIntent(intent);
             // SingleTask reuses this instance, so the stored intent is replaced for later reads.
             this.Intent = intent;
+            LoadDeepLink();
+        }
+
+        // A link opened from another app gives the host and path, without the scheme.
+        private void LoadDeepLink()
+        {
+            deepLinkUrl = IntentUtils.GetIntentUrl(Intent, SharedConstants.PARSE_URL_PARAM);
+            if (deepLinkUrl != null)
+                webView.LoadUrl(Constants.HTTP_URL + deepLinkUrl);
         }
 
         protected override void OnResume()
