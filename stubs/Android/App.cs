@@ -120,7 +120,7 @@ namespace Android.App
 
         /// <summary>Taps a view of the open dialog, else of the top activity.</summary>
         public static void Tap(int id) => OnUi(() =>
-            ((Dialog?.Dialog.Content ?? Top.Content).FindViewById<View>(id) ?? throw new ArgumentException("no view " + id)).Tap());
+            ((Dialog?.Dialog.Content ?? Top.Content).FindViewById<View>(id) ?? throw new ArgumentException("no view " + ResourceName("Id", id) + " on the screen")).Tap());
 
         /// <summary>Taps the checkbox of a row of the open dialog's list.</summary>
         public static void Check(int row) => OnUi(() =>
@@ -148,7 +148,8 @@ namespace Android.App
         public static void NewWindow(string href, string imageSrc) => OnUi(() => WebView.OpenWindow(href, imageSrc));
         public static void Progress(int progress) => OnUi(() => WebView.ReportProgress(progress));
 
-        public static int ResourceId(string kind, string name) => (int)Resource(kind).GetField(name).GetRawConstantValue();
+        public static int ResourceId(string kind, string name) =>
+            (int)(Resource(kind).GetField(name) ?? throw new ArgumentException("no " + kind + " " + name)).GetRawConstantValue();
         public static string ResourceName(string kind, int id) => Resource(kind).GetFields().FirstOrDefault(field => (int)field.GetRawConstantValue() == id)?.Name;
         static Type Resource(string kind) => App.GetTypes().Single(type => type.Name == kind && type.DeclaringType?.Name == "Resource");
 
