@@ -30,5 +30,21 @@ namespace LanleDex.Tests
             Assert.False(SettingsManager.IsFirstLaunch);
             Assert.Null(SettingsManager.Indexes);
         }
+
+        [Fact]
+        public void ASavedSelectionOfTheWrongLengthRunsTheFirstLaunchFlowAgain()
+        {
+            Phone.Launch();
+            Host.Back();
+            SettingsManager.Indexes = "True|True|True|True";
+            OneSignal.Current.SendTag("ensaios", "ensaios");
+            OneSignal.Current.SetSubscription(false);
+
+            Phone.Launch(freshInstall: false);
+            Assert.IsType<SmallerSettingsFragment>(Host.Dialog);
+            Assert.Equal(new[] { "global" }, OneSignal.Current.Tags.Keys);
+            Assert.True(OneSignal.Current.Subscribed);
+            Assert.False(SettingsManager.IsFirstLaunch);
+        }
     }
 }
