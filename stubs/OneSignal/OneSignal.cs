@@ -7,7 +7,7 @@ using Com.OneSignal.Abstractions;
 
 namespace Com.OneSignal.Abstractions
 {
-    public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+    public enum OSInFocusDisplayOption { None }
 
     public class OSNotificationOpenedResult { public OSNotification notification; }
 
