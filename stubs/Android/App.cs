@@ -93,12 +93,13 @@ namespace Android.App
         public static Activity Top => Stack.LastOrDefault();
         public static DialogFragment Dialog => Top?.OpenDialog;
         public static WebView WebView => Top?.Content?.Descendants().OfType<WebView>().FirstOrDefault();
-        internal static XElement Manifest => XElement.Load(AppFile("Properties", "AndroidManifest.xml"));
+        internal static XElement Manifest { get; private set; }
 
         /// <summary>Starts the app in a new process: the activity marked MainLauncher.</summary>
         public static void Launch(Assembly app)
         {
             App = app;
+            Manifest = XElement.Load(AppFile("Properties", "AndroidManifest.xml"));
             Stack.Clear();
             Handed.Clear();
             looper = new Looper();
