@@ -97,6 +97,10 @@ namespace LanleDex.Tests
             Host.Resume();
             Assert.Equal("https://www.torbezo.pt/n/3", Host.WebView.Url);
             Assert.Equal(2, Host.Handed.Count);
+
+            OneSignal.Current.OpenNotification(new Dictionary<string, object> { ["actionSelected"] = "browser_button" });
+            Host.Resume();
+            Assert.Equal("https://www.torbezo.pt/n/3", Host.Handed.Last().Data.ToString());
         }
 
         [Fact]

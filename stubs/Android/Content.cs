@@ -158,7 +158,7 @@ namespace Android.Net
             }
         }
 
-        public static Uri Parse(string uriString) => new Uri(uriString);
+        public static Uri Parse(string uriString) => new Uri(uriString ?? throw new ArgumentNullException(nameof(uriString)));
 
         public string Scheme { get; }
         public string Host { get; }

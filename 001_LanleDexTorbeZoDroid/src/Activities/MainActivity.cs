@@ -197,10 +197,11 @@ namespace LanleDex.TorbeZo.Droid.Activities
             if (NotificationSettings.ShowShareInformation)
                 Share();
 
-            // This reads NotificationUrl, so the reset below must stay after it.
+            // This reads NotificationUrl, so the reset below must stay after it; without one, the
+            // page shown opens, as Share does.
             if (NotificationSettings.ShowBrowser)
             {
-                var uri = Android.Net.Uri.Parse(NotificationSettings.NotificationUrl);
+                var uri = Android.Net.Uri.Parse(NotificationSettings.NotificationUrl ?? webView.Url);
                 var dif = new Intent(Intent.ActionView, uri);
                 StartActivity(dif);
             }
