@@ -136,6 +136,9 @@ namespace LanleDex.Tests
             Assert.Equal("https://www.torbezo.pt/galeria/3", Host.WebView.Url);
             Host.NewWindow("https://www.torbezo.pt/galeria/4", null);
             Assert.Equal("https://www.torbezo.pt/galeria/4", Host.WebView.Url);
+            Host.NewWindow("https://www.obrelix.pt/", null);
+            Assert.Equal("https://www.torbezo.pt/galeria/4", Host.WebView.Url);
+            Assert.Equal("https://www.obrelix.pt/", Assert.Single(Host.Handed).Data.ToString());
 
             var bar = Host.Top.FindViewById<Android.Widget.ProgressBar>(Resource.Id.progressBar);
             Host.Progress(40);

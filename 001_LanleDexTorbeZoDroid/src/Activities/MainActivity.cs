@@ -81,7 +81,7 @@ namespace LanleDex.TorbeZo.Droid.Activities
             webView.Settings.UserAgentString = webView.Settings.UserAgentString + " TorbeZo App v." + version;
 
             webView.SetWebViewClient(new MyWebViewClient("https://www.torbezo.pt") { TargetParameter = true });
-            webView.SetWebChromeClient(new MyWebChromeClient(progressBar, "url"));
+            webView.SetWebChromeClient(new MyWebChromeClient(progressBar, "url") { SiteUrl = "https://www.torbezo.pt" });
 
             webView.LoadUrl("https://www.torbezo.pt");
             LoadDeepLink();

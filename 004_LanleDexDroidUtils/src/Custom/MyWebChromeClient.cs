@@ -11,6 +11,7 @@ namespace LanleDex.Droid.Utils.Custom
     {
         public ProgressBar progressBar;
         private string parseUrlParam;
+        public string SiteUrl;
 
         public MyWebChromeClient(ProgressBar progressBar, string parseUrlParam)
         {
@@ -56,7 +57,7 @@ namespace LanleDex.Droid.Utils.Custom
                 return;
             }
 
-            if (url.Contains(url) || url.Contains(WebUtility.UrlEncode(url)))
+            if (url.Contains(SiteUrl) || url.Contains(WebUtility.UrlEncode(SiteUrl)))
             {
                 webView.LoadUrl(url);
             }
