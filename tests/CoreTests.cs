@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using Android.Content;
 using LanleDex.Core;
@@ -64,7 +65,8 @@ namespace LanleDex.Tests
                 var upload = DataService.FileUpload(new MemoryStream(new byte[] { 1, 2, 3 }));
                 var context = await server.GetContextAsync();
                 Assert.Equal("PUT", context.Request.HttpMethod);
-                Assert.Equal(3, context.Request.InputStream.Read(new byte[8], 0, 8));
+                Assert.StartsWith("multipart/form-data; boundary=", context.Request.ContentType);
+                Assert.Contains("name=file\r\n\r\n\u0001\u0002\u0003\r\n--", new StreamReader(context.Request.InputStream, Encoding.Latin1).ReadToEnd());
                 context.Response.StatusCode = status;
                 context.Response.Close();
                 Assert.Equal(status == 200, await upload);

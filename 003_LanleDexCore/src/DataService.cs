@@ -20,10 +20,10 @@ namespace LanleDex.Core
 				{
 					using (var client = new HttpClient())
 					{
-						client.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "multipart/form-data");
 						if (stream != null)
 						{
-							var content = new StreamContent(stream);
+							// The form's type and boundary go on the content; request headers can't hold them.
+							var content = new MultipartFormDataContent { { new StreamContent(stream), "file" } };
 							response = await client.PutAsync(UPLOAD_PHOTO_SERVICE, content);
 						} 
 					} 
