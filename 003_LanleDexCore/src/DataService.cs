@@ -30,7 +30,7 @@ namespace LanleDex.Core
 				}
 				catch (Exception ex) 
 				{
-					ex.ToString ();
+					Console.WriteLine(ex.ToString ());
 				}
 
 				// Only status 200 counts as success. If stream is null or the request throws,
