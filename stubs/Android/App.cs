@@ -64,6 +64,7 @@ namespace Android.App
         }
 
         public void Finish() => Host.Finish(this);
+        public bool IsFinishing => !Host.Stack.Contains(this);
         public void SetContentView(int layoutResID) => Content = LayoutInflater.FromContext(this).Inflate(layoutResID, null);
         public T FindViewById<T>(int id) where T : View => Content?.FindViewById<T>(id);
     }

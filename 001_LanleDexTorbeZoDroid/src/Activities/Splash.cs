@@ -18,11 +18,12 @@ namespace LanleDex.TorbeZo.Droid.Activities
         {
             base.OnCreate(savedInstanceState);
             SetContentView(TorbeZo.Droid.Resource.Layout.activity_splash);
-            // Fixed two-second splash; async void means the activity may already be gone when
-            // MainActivity starts.
+            // Fixed two-second splash; async void means the activity may already be gone by then,
+            // and MainActivity starts only if the user has not left it.
             await Task.Delay(2000);
             
-            StartActivity(typeof(MainActivity));
+            if (!IsFinishing)
+                StartActivity(typeof(MainActivity));
         }
     }
 }
