@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using System.IO;
 using System.Net.Http.Headers;
@@ -35,7 +36,7 @@ namespace LanleDex.Core
 
 				// Only status 200 counts as success. If stream is null or the request throws,
 				// response stays null here, and the outer catch turns that into false.
-				return (int)response.StatusCode == 200;
+				return response.StatusCode == HttpStatusCode.OK;
 			}
 			catch ( System.Exception )
 			{
