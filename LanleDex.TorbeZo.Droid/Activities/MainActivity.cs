@@ -138,7 +138,7 @@ namespace LanleDex.TorbeZo.Droid.Activities
                 if (additionalData != null)
                 {
                     // If path_url is present but null, the site home page is used.
-                    if (additionalData.TryGetValue("path_url", out object url))
+                    if (additionalData.TryGetValue(SharedConstants.PARSE_URL_PARAM, out object url))
                     {
                         if (url != null)
                             NotificationSettings.NotificationUrl = url.ToString();
@@ -146,15 +146,15 @@ namespace LanleDex.TorbeZo.Droid.Activities
                             NotificationSettings.NotificationUrl = "https://www.torbezo.pt";
                     }
 
-                    if (additionalData.TryGetValue("actionSelected", out object action))
+                    if (additionalData.TryGetValue(SharedConstants.ACTION_SELECTED, out object action))
                     {
                         if (action != null)
                         {
                             // Any other action value leaves the in-app load as the only effect.
                             switch (action.ToString())
                             {
-                                case "share_button": NotificationSettings.ShowShareInformation = true; break;
-                                case "browser_button": NotificationSettings.ShowBrowser = true; break;
+                                case SharedConstants.SHARE_KEY: NotificationSettings.ShowShareInformation = true; break;
+                                case SharedConstants.BROWSER_KEY: NotificationSettings.ShowBrowser = true; break;
                             }
                         }
                     }
