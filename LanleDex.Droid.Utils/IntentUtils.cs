@@ -14,8 +14,7 @@ namespace LanleDex.Droid.Utils
             }
             else if (intent.Extras != null && intent.Extras.ContainsKey(parseUrlParam))
             {
-                string parseUrl = intent.Extras.GetString(parseUrlParam);
-                url = parseUrl;
+                url = intent.Extras.GetString(parseUrlParam);
             }
 
             return url;

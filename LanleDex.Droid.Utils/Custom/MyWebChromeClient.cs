@@ -39,8 +39,7 @@ namespace LanleDex.Droid.Utils.Custom
                 Handler handler = new Handler(m =>
                    OpenUrl(view, m.Data.Get(parseUrlParam).ToString()));
 
-                Message post = Message.Obtain(handler);
-                view.RequestFocusNodeHref(post);
+                view.RequestFocusNodeHref(Message.Obtain(handler));
             }
             else
             {

@@ -201,9 +201,7 @@ namespace LanleDex.TorbeZo.Droid.Activities
             // page shown opens, as Share does.
             if (NotificationSettings.ShowBrowser)
             {
-                var uri = Android.Net.Uri.Parse(NotificationSettings.NotificationUrl ?? webView.Url);
-                var dif = new Intent(Intent.ActionView, uri);
-                StartActivity(dif);
+                StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(NotificationSettings.NotificationUrl ?? webView.Url)));
             }
 
             // Resetting keeps a notification from being acted on again on the next resume.

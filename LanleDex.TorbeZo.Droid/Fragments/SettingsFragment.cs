@@ -116,10 +116,9 @@ namespace LanleDex.TorbeZo.Droid.Fragments
             Button_Dismiss.Click += Button_Dismiss_Click;
 
             ClubList = view.FindViewById<ListView>(Resource.Id.listview);
-            var savedIndexes = SettingsManager.Indexes;
             // Created after the switch handler is attached but before any toggle, so the cast in
             // the handler finds this adapter.
-            ClubList.Adapter = new NotificationsListAdapter(Constants.TOPICS_LIST, BoolStringConverter.ConvertBack(savedIndexes));
+            ClubList.Adapter = new NotificationsListAdapter(Constants.TOPICS_LIST, BoolStringConverter.ConvertBack(SettingsManager.Indexes));
 
             return view;
 

@@ -104,9 +104,8 @@ namespace LanleDex.TorbeZo.Droid.Fragments
             Button_Dismiss.Click += Button_Dismiss_Click;
 
             ClubList = view.FindViewById<ListView>(Resource.Id.listview);
-            var savedIndexes = SettingsManager.Indexes;
             // Rows start enabled or disabled from the stored club-alert setting.
-            ClubList.Adapter = new NotificationsListAdapter(Constants.TOPICS_LIST, BoolStringConverter.ConvertBack(savedIndexes));
+            ClubList.Adapter = new NotificationsListAdapter(Constants.TOPICS_LIST, BoolStringConverter.ConvertBack(SettingsManager.Indexes));
 
             return view;
         }

@@ -73,8 +73,8 @@ namespace LanleDex.TorbeZo.Droid.Utils
                 
                 // The selection is updated before the tag call so the saved string below reflects
                 // the new state even if tagging does nothing.
-                _indexes[position] = ((CheckBox)sender).Checked;
-                if (((CheckBox)sender).Checked)
+                _indexes[position] = checkBox.Checked;
+                if (checkBox.Checked)
                 {
                     // The club key serves as both tag name and tag value.
                     Com.OneSignal.OneSignal.Current.SendTag(key, key);
